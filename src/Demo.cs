@@ -13,10 +13,13 @@ namespace Demo
         /// </summary>
         static void Main()
         {
+            if (new DialogForm().ShowDialog() != DialogResult.OK)
+                return;
             DemoForm fp1 = new DemoForm();
             DemoImpl di = new DemoImpl();
             di = new DemoImpl();
             fp1.Show();
+            fp1.renderLoading();
             di.init(fp1);// this does the main init
             int srtTime = Environment.TickCount;
             while (fp1.Created)

@@ -5,12 +5,18 @@ using System.Windows.Forms;
 namespace Demo
 {
     /// <summary>
-    /// Two-button form with "go" and "dont" choices. Neither button currently has any effect.
+    /// Two-button form with "go" and "dont" choices. "go" closes it with DialogResult.OK, "dont"
+    /// with DialogResult.Cancel.
     /// </summary>
     class DialogForm : Form
     {
         private System.Windows.Forms.Button button2;
         private System.Windows.Forms.Button button1;
+
+        public DialogForm()
+        {
+            InitializeComponent();
+        }
 
         private void InitializeComponent()
         {
@@ -36,6 +42,7 @@ namespace Demo
             this.button2.TabIndex = 1;
             this.button2.Text = "dont";
             this.button2.UseVisualStyleBackColor = true;
+            this.button2.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             // 
             // DialogForm
             // 
@@ -48,6 +55,7 @@ namespace Demo
 
         private void button1_Click(object sender, EventArgs e)
         {
+            DialogResult = DialogResult.OK;
         }
     }
 
