@@ -86,9 +86,8 @@ namespace Demo {
 			catch (DirectXException e) {
 				MessageBox.Show("FUCK when loading resources. DirectX Says: \"" + e.ErrorString+"\" and that \""+e.Message+"\", what the hell that even means. ");
 				d.Close();
+				return;
 			}
-			// generateNoise and the later calls sit outside the try, so they still run after a
-			// load failure has called Close.
 			noise = generateNoise(512);
 			vid = new VidPl();
 
@@ -97,7 +96,6 @@ namespace Demo {
 			rt1 = new RenderTarget();
 
 			biisi = Audio.FromFile("data/biisi.mp3");
-			// Runs after the try, so meshF is null here if the mesh file failed to load.
 			meshF.ComputeNormals();
 			biisi.Play();
 		}
