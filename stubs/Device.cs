@@ -104,6 +104,9 @@ namespace Microsoft.DirectX.Direct3D
                 return;
             using (Graphics g = window.CreateGraphics())
                 g.DrawImageUnscaled(backBuffer, 0, 0);
+            // Under X11 the drawing waits in the client's queue until the next round trip to the
+            // server; asking for the pointer makes one, so the frame shows now, as with Direct3D.
+            Point pointer = Control.MousePosition;
         }
 
         public void BeginScene() { }
