@@ -22,7 +22,7 @@ namespace Microsoft.DirectX
             {
                 return load();
             }
-            catch (Exception e) when (!(e is DirectXException))
+            catch (Exception e)
             {
                 throw new DirectXException("D3DXERR_INVALIDDATA", "Could not read '" + file + "': " + e.Message);
             }
