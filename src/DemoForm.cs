@@ -172,11 +172,12 @@ namespace Demo
         // Render-Function
         public void render(float time, DemoImpl di)
         {
-            // Ends the demo after 160 seconds. The frame still renders this call, because Close
-            // takes effect on the next loop check.
+            // Ends the demo after 160 seconds. Close destroys the window at once, so nothing more is
+            // drawn on it.
             if (time > 160)
             {
                 Close();
+                return;
             }
             if (d3dd == null)
                 return;
