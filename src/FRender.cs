@@ -15,7 +15,8 @@ namespace Demo
         public static Vector3 targ = new Vector3();
         /// <summary>
         /// Safe to call every frame, because it only loads the effects once. A failed load is
-        /// swallowed, which leaves so or texEf null, and the first draw through them then throws.
+        /// written to the console and tried again on the next call; until then so or texEf stays
+        /// null, and a draw through them throws.
         /// </summary>
         public static void init()
         {
@@ -30,10 +31,9 @@ namespace Demo
                     texEf = Effect.FromFile(DemoForm.d3dd, "data/TexEf.fx", null, null, ShaderFlags.Debug, null, out errors);
                     Console.WriteLine("FFUUUU- :" + errors);
                 }
-                catch (Exception) { }
+                catch (Exception e) { Console.WriteLine("FFUUUU- :" + errors + e.Message); }
 
-                // This is set even when loading failed, so a failed load is never retried.
-                inited = true;
+                inited = so != null && texEf != null;
                 cam = new Vector3();
                 targ = new Vector3();
             }
