@@ -66,8 +66,8 @@ namespace Demo
             // The ortho transform has y up, so the top-based fraction is flipped here.
             y = 1 - y;
             float sx, sy, tw, th;
-            sx = tex.GetSurfaceLevel(0).Description.Width;
-            sy = tex.GetSurfaceLevel(0).Description.Height;
+            sx = tex.GetLevelDescription(0).Width;
+            sy = tex.GetLevelDescription(0).Height;
             tw = DemoForm.vpWidth;
             th = DemoForm.vpHeight;
             sx = sx * DemoForm.vpWidth / 640.0f;
@@ -82,8 +82,8 @@ namespace Demo
         {
             y = 1 - y;
             float sx, sy, tw, th;
-            sx = tex.GetSurfaceLevel(0).Description.Width;
-            sy = tex.GetSurfaceLevel(0).Description.Height;
+            sx = tex.GetLevelDescription(0).Width;
+            sy = tex.GetLevelDescription(0).Height;
             tw = DemoForm.vpWidth;
             th = DemoForm.vpHeight;
             sx = sx * DemoForm.vpWidth / 1000.0f;

@@ -9,6 +9,7 @@ namespace Demo
         /// Color target sampled via tex. Its depth comes from the D16 buffer owned by rts.
         /// </summary>
         private Texture rb;
+        private Surface rbSurface;
         private Viewport rbViewport;
         private RenderToSurface rts;
         public Texture tex { get { return rb; } }
@@ -35,6 +36,7 @@ namespace Demo
             rbViewport.Width = width;
             rbViewport.Height = height;
             rb = new Texture(DemoForm.d3dd, width, height, 1, Usage.RenderTarget, Format.A8R8G8B8, Pool.Default);
+            rbSurface = rb.GetSurfaceLevel(0);
             rts = new RenderToSurface(DemoForm.d3dd, width, height, Format.A8R8G8B8, true, DepthFormat.D16);
         }
         /// <summary>
@@ -43,7 +45,7 @@ namespace Demo
         /// </summary>
         public void begin()
         {
-            rts.BeginScene(rb.GetSurfaceLevel(0), rbViewport);
+            rts.BeginScene(rbSurface, rbViewport);
         }
         public void end()
         {

@@ -29,7 +29,7 @@ namespace Demo
                 Console.WriteLine("Loading video frame #" + frameNoStr);
                 textureFrameNumbered += frameNoStr + ".jpg";
                 tex[i] = TextureLoader.FromFile(DemoForm.d3dd, textureFrameNumbered);
-                Console.WriteLine(tex[0].GetSurfaceLevel(0).Description.Format.ToString());
+                Console.WriteLine(tex[i].GetLevelDescription(0).Format.ToString());
             }
         }
         public void render(float t)

@@ -37,6 +37,11 @@ namespace Microsoft.DirectX.Direct3D
             return surface;
         }
 
+        public SurfaceDescription GetLevelDescription(int level)
+        {
+            return surface.Description;
+        }
+
         public GraphicsStream LockRectangle(int level, LockFlags flags)
         {
             return locked = new GraphicsStream(pixels);
