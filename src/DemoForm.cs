@@ -71,7 +71,7 @@ namespace Demo
 
             DeviceType[] typesToCheck = { DeviceType.Hardware, DeviceType.Software, DeviceType.Reference };
             Format[] formatsToCheck = { Format.X8R8G8B8, Format.R5G6B5, Format.A1R5G5B5, Format.X1R5G5B5 };
-            bool[] vsyncToCheck = { true, false };
+            bool[] vsyncToCheck = { false };
 
             // First, enumerate all devices...
             foreach (AdapterInformation adapterInfo in Manager.Adapters)
@@ -94,10 +94,10 @@ namespace Demo
                             // Enumerate our possible different formats for the adapter...
                             foreach (bool v in vsyncToCheck)
                             {
-                                // Checks each adapter, device type, back format, adapter format
-                                // and windowing flag combination. The first one that passes both
-                                // depth checks creates the device, and every later match is
-                                // skipped because d3dd is no longer null.
+                                // Checks each adapter, device type, back format and adapter format
+                                // combination for fullscreen, as the device is made. The first one
+                                // that passes both depth checks creates the device, and every later
+                                // match is skipped because d3dd is no longer null.
                                 if (!Manager.CheckDeviceType(adapterInfo.Adapter,
                                  d, backFormat, adapterFormat, v))
                                     // this combination is not supported
