@@ -54,6 +54,7 @@ namespace Demo {
 				for (y=0;y<size;y++) {
 					buffer.SetPixel(y, x, Color.FromArgb(65535 & rnd.Next()));
 				}
+			buffer.Dispose();
 			Texture tex = TextureLoader.FromFile(DemoForm.d3dd, "data/paska.png");
 			return tex;
 		}
