@@ -45,6 +45,7 @@ namespace Demo {
 		}
 
 		public int seedi=232123;
+		Random rndEf = new Random();
 
 		public Texture generateNoise(int size) {
 			Bitmap buffer = new Bitmap(size,size);
@@ -179,7 +180,6 @@ namespace Demo {
 
 
 			DemoForm.d3dd.BeginScene();
-			Random rndEf = new Random();
 			FRender.texEf.SetValue("tex1", noise);
 			FRender.texEf.SetValue("ditherF", 0.5f);
 			FRender.texEf.SetValue("thre", 0.5f);
