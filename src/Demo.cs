@@ -17,7 +17,6 @@ namespace Demo
                 return;
             DemoForm fp1 = new DemoForm();
             DemoImpl di = new DemoImpl();
-            di = new DemoImpl();
             fp1.Show();
             fp1.renderLoading();
             di.init(fp1);// this does the main init
