@@ -15,16 +15,16 @@ namespace Demo
         {
             if (new DialogForm().ShowDialog() != DialogResult.OK)
                 return;
-            DemoForm fp1 = new DemoForm();
+            DemoForm form = new DemoForm();
             DemoImpl di = new DemoImpl();
-            fp1.Show();
-            fp1.renderLoading();
-            di.init(fp1);// this does the main init
-            int srtTime = Environment.TickCount;
-            while (fp1.Created)
+            form.Show();
+            form.renderLoading();
+            di.init(form);// this does the main init
+            int startTime = Environment.TickCount;
+            while (form.Created)
             {
                 // Time is seconds since init finished, so loading time is excluded.
-                fp1.render(((Environment.TickCount - srtTime) / 1000.0f), di);
+                form.render(((Environment.TickCount - startTime) / 1000.0f), di);
                 Application.DoEvents();
             }
         }
