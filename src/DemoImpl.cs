@@ -101,8 +101,8 @@ namespace Demo {
 			meshF.ComputeNormals();
 			biisi.Play();
 		}
-		public float sin(float a) { return (float)Math.Sin((double)a); }
-		public float cos(float a) { return (float)Math.Cos((double)a); }
+		public float sin(float a) { return (float)Math.Sin(a); }
+		public float cos(float a) { return (float)Math.Cos(a); }
 
 		public void renderDemo(float time) {
 			FRender.cam.X = 0;

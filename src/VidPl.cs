@@ -36,7 +36,7 @@ namespace Demo
         {
             // t must be non-negative. A negative frame would give a negative modulo index and
             // throw.
-            int frame = (int)Math.Floor((double)t);
+            int frame = (int)Math.Floor(t);
             float ch = t - frame;
             // The next frame (wrapping at frameAmount) is blended in by the fractional part of t.
             // For example, t=3.25 shows 25% of the frame at index 4 over the frame at index 3.
