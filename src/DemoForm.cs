@@ -133,7 +133,7 @@ namespace Demo
                                         pp.SwapEffect = SwapEffect.Discard;
                                         pp.AutoDepthStencilFormat = df;
                                         pp.BackBufferFormat = adapterFormat;
-                                        System.Console.WriteLine(adapterFormat.ToString());
+                                        Console.WriteLine(adapterFormat.ToString());
                                         pp.EnableAutoDepthStencil = true;
                                         // The back buffer uses the 800x600 client size even though
                                         // the device is fullscreen.
@@ -162,7 +162,7 @@ namespace Demo
             vp.Y = (Height - vp.Height) / 2;
             AdapterInformation ada = Manager.Adapters.Default;
             // The caps are fetched here but never read.
-            Microsoft.DirectX.Direct3D.Caps caps = Manager.GetDeviceCaps(ada.Adapter, DeviceType.Hardware);
+            Caps caps = Manager.GetDeviceCaps(ada.Adapter, DeviceType.Hardware);
         }
         public void renderLoading()
         {

@@ -71,7 +71,7 @@ namespace Demo {
 		}
 		public void init(DemoForm d) {
 			try {
-					meshF = Microsoft.DirectX.Direct3D.Mesh.FromFile("data/f.x", MeshFlags.Dynamic | MeshFlags.SystemMemory, DemoForm.d3dd);
+				meshF = Mesh.FromFile("data/f.x", MeshFlags.Dynamic | MeshFlags.SystemMemory, DemoForm.d3dd);
 				txt2009 = TextureLoader.FromFile(DemoForm.d3dd, "data/2009.png");
 				txtBrave = TextureLoader.FromFile(DemoForm.d3dd, "data/brave.png");
 				txtBurn = TextureLoader.FromFile(DemoForm.d3dd, "data/burn.png");
