@@ -13,7 +13,7 @@ namespace Demo
         public static void apply(Texture tex)
         {
             SurfaceDescription d = tex.GetSurfaceLevel(0).Description;
-            int w = d.Width, h = tex.GetSurfaceLevel(0).Description.Height;
+            int w = d.Width, h = d.Height;
             GraphicsStream st = tex.LockRectangle(0, LockFlags.None);
             // This assumes the pitch equals w*4. Any pitch padding would misalign the rows.
             int bufferLength = (w * h * 4);
