@@ -56,8 +56,7 @@ namespace Demo {
 					buffer.SetPixel(y, x, Color.FromArgb(65535 & rnd.Next()));
 				}
 			buffer.Dispose();
-			Texture tex = TextureLoader.FromFile(DemoForm.d3dd, "data/paska.png");
-			return tex;
+			return TextureLoader.FromFile(DemoForm.d3dd, "data/paska.png");
 		}
 
 		public void makeViewport() {
