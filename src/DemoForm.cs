@@ -29,8 +29,7 @@ namespace Demo
 
         private void keyPressed(object sender, KeyPressEventArgs e)
         {
-            // 27 is the Escape character.
-            if (e.KeyChar == 27)
+            if (e.KeyChar == (char)Keys.Escape)
             {
                 kill();
             }
