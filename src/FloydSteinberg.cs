@@ -12,7 +12,7 @@ namespace Demo
     {
         public static void apply(Texture tex)
         {
-            SurfaceDescription d = tex.GetSurfaceLevel(0).Description;
+            SurfaceDescription d = tex.GetLevelDescription(0);
             int w = d.Width, h = d.Height;
             GraphicsStream st = tex.LockRectangle(0, LockFlags.None);
             // This assumes the pitch equals w*4. Any pitch padding would misalign the rows.
